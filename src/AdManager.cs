@@ -1,0 +1,8 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+
+
+public class AdManager : MonoBehaviour
+{
+
+}
