@@ -44,7 +44,7 @@ public class InGameUI : MonoBehaviour
     public GameObject tankStore;
     public Image[] ads;
 
-    void OnEnbale()
+    void OnEnable()
     {
         HUDUI.SetActive(true);
         GameComplete.SetActive(false);
@@ -332,12 +332,12 @@ public class InGameUI : MonoBehaviour
         PlayerPrefs.SetInt(GameDataManager.TotalCoin, LevelParam.instance.totalCoin);
         ShowCoin(LevelParam.instance.totalCoin);
         // The follow-up action depends on the panel name. LevelComplete moves on to the next level
-        // and lEVELfAIL replays the current one.
+        // and LevelFail replays the current one.
         if ((currentPanel.name).Contains("LevelComplete"))
         {
             Next();
         }
-        else if((currentPanel.name).Contains("lEVELfAIL"))
+        else if((currentPanel.name).Contains("LevelFail"))
         {
             Restart();
         }
@@ -359,10 +359,14 @@ public class InGameUI : MonoBehaviour
         }
         GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "Level" + LevelParam.instance.levelIndex);
         HandleAds();
-        // The rating panel appears when the saved next-level value equals 3.
-        if (PlayerPrefs.GetInt(GameDataManager.NewLevel, 1) == 3)
+        // The rating panel appears when the saved next-level value equals 3, once.
+        if (PlayerPrefs.GetInt(GameDataManager.NewLevel, 1) == 3 && GameRatingPanel.Instance.NeedShowRatingPanel())
         {
             GameRatingPanel.Instance.ShowPanel();
+        }
+        if (GameEvents.OnGameComplete != null)
+        {
+            GameEvents.OnGameComplete(this, System.EventArgs.Empty);
         }
     }
     public void OnLevelFail()
