@@ -180,7 +180,7 @@ public static class Scenes
             level.Towers[t] = tower;
         }
         Box(Mesh("Diamond", world.transform), new Vector3(0, 0.5f, 5), Vector3.one * 0.6f, true);
-        if (n >= 2)
+        if (n == 3 || n == 4)
         {
             GameObject group = Place(Node("StopGroup", world.transform), new Vector3(1.5f, 0, 25), Vector3.one);
             RotateScript turn = group.AddComponent<RotateScript>();
@@ -296,9 +296,10 @@ public static class Scenes
         TankStore(canvas.transform, ui);
     }
 
+    // Left open as in the editor: InGameUI.OnEnable closes both result panels.
     static GameObject ResultPanel(string name, Transform canvas)
     {
-        GameObject panel = Node(name, canvas, false);
+        GameObject panel = Node(name, canvas);
         Transform content = Node("Content", panel.transform).transform;
         Node("HandleButton", content);
         Transform watch = Node("Watch", content).transform;
