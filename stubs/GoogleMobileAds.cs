@@ -71,22 +71,17 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class InterstitialAd
+    /// <summary>What the interstitial and the rewarded video share: loading, and a show that ends closed.</summary>
+    public abstract class FullScreenAd
     {
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
-        readonly string adUnitId;
         bool loaded;
 
-        public InterstitialAd(string adUnitId)
-        {
-            this.adUnitId = adUnitId;
-        }
-
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             Engine.Post(() =>
             {
@@ -107,12 +102,17 @@ namespace GoogleMobileAds.Api
                 return;
             }
             loaded = false;
-            Debug.Log("Interstitial shown " + adUnitId);
+            Debug.Log(GetType().Name + " shown");
             Engine.Post(() =>
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
+                Played();
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
+        }
+
+        protected virtual void Played()
+        {
         }
 
         public void Destroy()
@@ -121,52 +121,38 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : FullScreenAd
+    {
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            Load();
+        }
+    }
+
+    public class RewardBasedVideoAd : FullScreenAd
     {
         public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
         /// <summary>Set by a test or the host: the player closes the next videos before their end.</summary>
         public static bool closeEarly;
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
-        bool loaded;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            Engine.Post(() =>
-            {
-                loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+            Load();
         }
 
-        public bool IsLoaded()
+        protected override void Played()
         {
-            return loaded;
-        }
-
-        public void Show()
-        {
-            if (!loaded)
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            if (!closeEarly)
             {
-                return;
+                OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
             }
-            loaded = false;
-            Debug.Log("Rewarded video shown");
-            Engine.Post(() =>
-            {
-                OnAdOpening?.Invoke(this, EventArgs.Empty);
-                OnAdStarted?.Invoke(this, EventArgs.Empty);
-                if (!closeEarly)
-                {
-                    OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
-                }
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
-            });
         }
     }
 }

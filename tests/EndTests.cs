@@ -48,7 +48,7 @@ public class EndTests : GameTest
         }
         Play();
         Win();
-        Assert.Equal(shown, Log.Contains("Interstitial shown"));
+        Assert.Equal(shown, Log.Contains("InterstitialAd shown"));
     }
 
     [Fact]
@@ -157,6 +157,6 @@ public class EndTests : GameTest
         Assert.Equal("Continue", UI.LevelRecover.transform.GetChild(0).GetChild(1).GetChild(1).GetComponent<Text>().text);
         Do("click InGameUI.HandleRecoverVideoAds");
         Assert.False(Game.levelFail);
-        Assert.DoesNotContain("Rewarded video shown", Log);
+        Assert.DoesNotContain("RewardBasedVideoAd shown", Log);
     }
 }

@@ -117,6 +117,7 @@ public class LevelTests : GameTest
         PlayerPrefs.SetInt(GameDataManager.TotalCoin, 1000);
         Play();
         HoldUntil(() => Find("Treasure1(Clone)") != null);
+        Assert.True(Game.targetObj == null);
         HoldUntil(() => Game.LevelComplete);
         Assert.True(Object.FindObjectOfType<Treasure>().TreasureHealth <= 0);
         Do("wait 2.5");
