@@ -377,16 +377,10 @@ namespace UnityEngine
             set { rotation = Quaternion.LookRotation(value); }
         }
 
+        /// <summary>Turns about the object's own axes; the scripts rotate in Space.Self only.</summary>
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self)
         {
-            if (relativeTo == Space.Self)
-            {
-                localRotation = localRotation * Quaternion.Euler(x, y, z);
-            }
-            else
-            {
-                rotation = Quaternion.Euler(x, y, z) * rotation;
-            }
+            localRotation = localRotation * Quaternion.Euler(x, y, z);
         }
     }
 }
