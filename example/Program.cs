@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -21,7 +20,7 @@ public static class Program
     public static void Main()
     {
         Start();
-        Console.WriteLine("> ready: type wait S, press, release, tap, click Type.Method [Name], hover Name, key G, state, inspect Name or quit");
+        Console.WriteLine("> ready: type wait S, press, release, tap, click Name or Parent/Name, hover Name, key G, state, inspect Name or quit");
         string line;
         while ((line = Console.ReadLine()) != null && Command(line, Console.Out))
         {
@@ -47,7 +46,13 @@ public static class Program
             case "":
                 return true;
             case "wait":
-                Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture), Frame);
+                float seconds;
+                if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                {
+                    answer = "not a number of seconds: " + argument;
+                    break;
+                }
+                Engine.Run(seconds, Frame);
                 break;
             case "press":
                 Input.Press();
@@ -70,7 +75,13 @@ public static class Program
                 answer = Hover(argument);
                 break;
             case "key":
-                Input.Strike((KeyCode)Enum.Parse(typeof(KeyCode), argument));
+                KeyCode key;
+                if (!Enum.TryParse(argument, out key) || !Enum.IsDefined(key))
+                {
+                    answer = "unknown key: " + argument + " (keys: G)";
+                    break;
+                }
+                Input.Strike(key);
                 Engine.Step(Frame);
                 break;
             case "state":
@@ -95,37 +106,31 @@ public static class Program
         return Engine.Objects.Where(go => go.name == name).OrderByDescending(go => go.activeInHierarchy).FirstOrDefault();
     }
 
-    /// <summary>A press on a UI button: selects the object named, calls the method, and runs the frame of the press.</summary>
-    static string Click(string argument)
+    /// <summary>
+    /// A press on the visible UI button of that name (Parent/Name where two share it): it becomes the
+    /// selected object, its onClick runs, and the frame of the press runs. Hidden buttons can't be pressed.
+    /// </summary>
+    static string Click(string name)
     {
-        string[] parts = argument.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        string[] target = parts.Length > 0 ? parts[0].Split('.') : new string[0];
-        Type type = target.Length == 2 ? typeof(InGameUI).Assembly.GetTypes().FirstOrDefault(t => t.Name == target[0]) : null;
-        MethodInfo method = type == null ? null : type.GetMethod(target[1], BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
-        if (method == null)
+        string[] path = name.Split('/');
+        List<Button> buttons = Engine.Objects.Where(go => go.activeInHierarchy && go.name == path[path.Length - 1]
+            && (path.Length == 1 || path.Length == 2 && go.transform.parent != null && go.transform.parent.name == path[0]))
+            .Select(go => go.GetComponent<Button>()).Where(button => button != null).ToList();
+        if (buttons.Count != 1)
         {
-            return "no public method " + argument;
+            return buttons.Count == 0 ? "no visible button " + name : buttons.Count + " visible buttons named " + name + ": click Parent/Name";
         }
-        object component = typeof(Object).GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null);
-        if ((Object)component == null)
+        if (!buttons[0].interactable)
         {
-            return "no active " + type.Name;
+            return "button " + name + " is not interactable";
         }
-        if (parts.Length > 1)
-        {
-            GameObject selected = Find(parts[1]);
-            if (selected == null)
-            {
-                return "no object " + parts[1];
-            }
-            EventSystem.current.currentSelectedGameObject = selected;
-        }
+        EventSystem.current.currentSelectedGameObject = buttons[0].gameObject;
         bool held = Input.GetMouseButton(0);
         if (!held)
         {
             Input.Press(true);
         }
-        method.Invoke(component, null);
+        buttons[0].onClick.Invoke();
         Engine.Step(Frame);
         if (!held)
         {

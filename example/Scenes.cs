@@ -6,6 +6,7 @@ using Common;
 using ColorTrouble;
 using SurvivalKit.ProceduralGeneration;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VoxelImporter;
@@ -78,6 +79,14 @@ public static class Scenes
         return Node(name, parent, active).AddComponent<Image>();
     }
 
+    /// <summary>A button on the node, its onClick wired as the scene file would.</summary>
+    static Button Wire(GameObject go, UnityAction onClick)
+    {
+        Button button = go.AddComponent<Button>();
+        button.onClick.AddListener(onClick);
+        return button;
+    }
+
     static GameObject Bullet(GameObject go, float size, bool trigger)
     {
         Box(go, Vector3.zero, Vector3.one * size, trigger);
@@ -123,9 +132,9 @@ public static class Scenes
             star.AddComponent<StarClickHandler>().Grade = i + 1;
             stars.Stars[i] = Picture("Full", star.transform, false).gameObject;
         }
-        stars.OKBtn = ratingPanel.RatingPanelRef.OKBtn = Node("OK", panel.transform).AddComponent<Button>();
+        stars.OKBtn = ratingPanel.RatingPanelRef.OKBtn = Wire(Node("OK", panel.transform), ratingPanel.RatingPanelRef.OnOKClick);
         stars.OKBtn.interactable = false;
-        ratingPanel.RatingPanelRef.CloseBtn = Node("Close", panel.transform).AddComponent<Button>();
+        ratingPanel.RatingPanelRef.CloseBtn = Wire(Node("Close", panel.transform), ratingPanel.RatingPanelRef.OnCloseClick);
         ratingPanel.RatingPanelRef.StarChanging = stars;
 
         SoundManager sound = Node("SoundManager").AddComponent<SoundManager>();
@@ -137,7 +146,8 @@ public static class Scenes
         sound.sounds = sounds.ToArray();
 
         Node("AdManager").AddComponent<AdManager>();
-        Node("MenuScript").AddComponent<MenuScript>();
+        MenuScript menu = Node("MenuScript").AddComponent<MenuScript>();
+        Wire(Node("Play"), menu.Play);
     }
 
     static void Level(int n)
@@ -242,7 +252,7 @@ public static class Scenes
         GameObject hud = Node("HUD", canvas.transform);
         ui.HUDUI = hud;
         Label("TipText", hud.transform, "Hold to fire");
-        Label("TankStore", hud.transform, "Tanks");
+        Wire(Label("TankStore", hud.transform, "Tanks").gameObject, ui.ShowTankStore);
         ui.levelText = Label("LevelText", hud.transform);
         ui.coin = Label("Coin", hud.transform);
         ui.steps = Node("Steps", hud.transform).transform;
@@ -250,7 +260,7 @@ public static class Scenes
         {
             Picture("Step" + s, ui.steps, false);
         }
-        ui.bulletButton = Node("BulletButton", hud.transform);
+        ui.bulletButton = Wire(Node("BulletButton", hud.transform), ui.OnBulletButtonDown).gameObject;
         Picture("Icon", ui.bulletButton.transform);
         Picture("Fill", ui.bulletButton.transform).fillAmount = 0;
         ui.bulletEffect = new[] { Node("BulletEffect0", ui.bulletButton.transform, false), Node("BulletEffect1", ui.bulletButton.transform, false) };
@@ -262,55 +272,57 @@ public static class Scenes
         ui.downTime = Label("DownTime", hud.transform, "", false);
 
         ui.coinBuffUI = Node("CoinBuff", hud.transform);
-        GameObject watch = Node("Watch", ui.coinBuffUI.transform);
+        GameObject watch = Wire(Node("Watch", ui.coinBuffUI.transform), ui.CoinBuffVideo).gameObject;
         Label("Label", watch.transform, "Double coins ");
         ui.ads = new[] { Picture("AdIcon", watch.transform) };
         Label("Text", Node("Timer", ui.coinBuffUI.transform).transform);
         ui.buffConfirmUI = Node("BuffConfirm", canvas.transform, false);
-        Node("Exit", ui.buffConfirmUI.transform);
-        Node("Watch", ui.buffConfirmUI.transform);
-        Node("Collect", ui.buffConfirmUI.transform, false);
+        Wire(Node("Exit", ui.buffConfirmUI.transform), ui.ExitConfirmUI);
+        Wire(Node("Watch", ui.buffConfirmUI.transform), ui.HandleBuffVideoAds);
+        Wire(Node("Collect", ui.buffConfirmUI.transform, false), ui.StartCoinBuff);
 
         Transform fonts = Node("Fonts", hud.transform).transform;
         Label("Text", Node("Title", fonts).transform, "Tank");
         Label("Text", Node("Hint", fonts).transform, "Tap to start");
         fonts.gameObject.AddComponent<ChangeFont>().font = new Font { name = "GameFont" };
 
-        ui.GameComplete = ResultPanel("LevelComplete", canvas.transform);
-        ui.LevelFail = ResultPanel("LevelFail", canvas.transform);
+        ui.GameComplete = ResultPanel("LevelComplete", canvas.transform, ui);
+        ui.LevelFail = ResultPanel("LevelFail", canvas.transform, ui);
         Transform failContent = ui.LevelFail.transform.GetChild(0);
-        Label("Tip", failContent, "Tank bought", false);
-        Node("BuyTank", failContent);
+        Wire(Label("Tip", failContent, "Tank bought", false).gameObject, ui.CloseSuccessTip);
+        Wire(Node("BuyTank", failContent), ui.BuyTank);
         Node("TankBG", failContent);
 
         ui.LevelRecover = Node("LevelRecover", canvas.transform, false);
         Transform recover = Node("Content", ui.LevelRecover.transform).transform;
         ui.imageDown = Picture("Circle", recover);
         ui.timeDown = Label("TimeDown", ui.imageDown.transform, "5");
-        GameObject revive = Node("Revive", recover);
+        GameObject revive = Wire(Node("Revive", recover), ui.HandleRecoverVideoAds).gameObject;
         Picture("AdIcon", revive.transform);
         Label("Text", revive.transform, "Revive");
-        Node("NoThanks", recover);
+        Wire(Node("NoThanks", recover), ui.ShowLevelFail);
 
         Upgrade(canvas.transform, ui);
         TankStore(canvas.transform, ui);
     }
 
     // Left open as in the editor: InGameUI.OnEnable closes both result panels.
-    static GameObject ResultPanel(string name, Transform canvas)
+    static GameObject ResultPanel(string name, Transform canvas, InGameUI ui)
     {
         GameObject panel = Node(name, canvas);
         Transform content = Node("Content", panel.transform).transform;
-        Node("HandleButton", content);
-        Transform watch = Node("Watch", content).transform;
+        Wire(Node("HandleButton", content), ui.CollectCoin);
+        Transform watch = Wire(Node("Watch", content), ui.HandleCoinVideoAds).transform;
         Picture("AdIcon", watch);
         Label("Text", watch);
-        Node("Collect", content, false);
+        Wire(Node("Collect", content, false), ui.CollectCoin);
         Transform coinBG = Node("CoinBG", content).transform;
         Label("Title", coinBG, "Coins");
         Label("Amount", coinBG);
         Label("Times", coinBG, "", false);
         Label("Sum", coinBG, "", false);
+        Wire(Node("Home", content), ui.Home);
+        Wire(Node("Restart", content), ui.Restart);
         return panel;
     }
 
@@ -319,28 +331,28 @@ public static class Scenes
         ui.UpgradeUI = Node("Upgrade", canvas);
         ui.UpgradeUI.AddComponent<Animator>();
         UpgradeSystem upgrade = ui.UpgradeUI.AddComponent<UpgradeSystem>();
-        upgrade.powerBtn = UpgradeButton("Power", ui.UpgradeUI.transform);
-        upgrade.energyBtn = UpgradeButton("Energy", ui.UpgradeUI.transform);
-        upgrade.speedBtn = UpgradeButton("Speed", ui.UpgradeUI.transform);
-        upgrade.powerContent = UpgradeContent("PowerContent", ui.UpgradeUI.transform);
-        upgrade.energyContent = UpgradeContent("EnergyContent", ui.UpgradeUI.transform);
-        upgrade.speedContent = UpgradeContent("SpeedContent", ui.UpgradeUI.transform);
+        upgrade.powerBtn = UpgradeButton("Power", ui.UpgradeUI.transform, upgrade);
+        upgrade.energyBtn = UpgradeButton("Energy", ui.UpgradeUI.transform, upgrade);
+        upgrade.speedBtn = UpgradeButton("Speed", ui.UpgradeUI.transform, upgrade);
+        upgrade.powerContent = UpgradeContent("PowerContent", ui.UpgradeUI.transform, upgrade.UpgradePower);
+        upgrade.energyContent = UpgradeContent("EnergyContent", ui.UpgradeUI.transform, upgrade.UpgradeEnergy);
+        upgrade.speedContent = UpgradeContent("SpeedContent", ui.UpgradeUI.transform, upgrade.UpgradeSpeed);
     }
 
-    static Button UpgradeButton(string name, Transform parent)
+    static Button UpgradeButton(string name, Transform parent, UpgradeSystem upgrade)
     {
-        Button button = Node(name, parent).AddComponent<Button>();
+        Button button = Wire(Node(name, parent), upgrade.ShowContent);
         Node("Marker", Picture("Selected", button.transform, false).transform, false);
         Node("Marker", Picture("Normal", button.transform).transform, false);
         return button;
     }
 
-    static UpgradeContent UpgradeContent(string name, Transform parent)
+    static UpgradeContent UpgradeContent(string name, Transform parent, UnityAction upgrade)
     {
         GameObject go = Node(name, parent);
         Picture("Icon", go.transform);
         Picture("Slider", go.transform);
-        Transform button = Picture("Upgrade", go.transform).transform;
+        Transform button = Wire(Picture("Upgrade", go.transform).gameObject, upgrade).transform;
         Label("UpgradeText", button, "UPGRADE");
         Label("Cost", button);
         Picture("Coin", button);
@@ -359,18 +371,20 @@ public static class Scenes
         TankStore store = ui.tankStore.AddComponent<TankStore>();
         store.ADS = Node("ADS", ui.tankStore.transform).transform;
         Node("Label", store.ADS);
-        Node("Buy", store.ADS);
+        Wire(Node("Buy", store.ADS), store.DeleteAD);
         Node("Owned", store.ADS, false);
         store.tank = Node("Tank", ui.tankStore.transform).transform;
         Node("Icon", store.tank);
-        Node("0", store.tank, false);
+        Wire(Node("0", store.tank, false), store.ChooseTankIndex);
         Node("Chosen", store.tank);
         store.tank1 = Node("Tank1", ui.tankStore.transform).transform;
         Node("Icon", store.tank1);
         Node("Name", store.tank1);
-        Node("Buy", store.tank1);
-        Node("1", store.tank1, false);
+        Wire(Node("Buy", store.tank1), store.BuyTank);
+        Wire(Node("1", store.tank1, false), store.ChooseTankIndex);
         Node("Chosen", store.tank1, false);
-        store.restoreTip = Node("RestoreTip", ui.tankStore.transform, false);
+        store.restoreTip = Wire(Node("RestoreTip", ui.tankStore.transform, false), store.CloseTip).gameObject;
+        Wire(Node("Restore", ui.tankStore.transform), store.Restore);
+        Wire(Node("Close", ui.tankStore.transform), ui.ExitTankStore);
     }
 }

@@ -31,7 +31,7 @@ public class EndTests : GameTest
         Assert.False(UI.HUDUI.activeSelf);
         Assert.Equal(2, PlayerPrefs.GetInt(GameDataManager.NewLevel));
         Assert.Contains("GameAnalytics progression event Complete Level1", Log);
-        Do("click InGameUI.CollectCoin", "wait 0.1");
+        Do("click HandleButton", "wait 0.1");
         Assert.Equal("Level2", Scene);
         Assert.Equal(2, Param.levelIndex);
     }
@@ -57,7 +57,7 @@ public class EndTests : GameTest
         Play(2);
         Win();
         Assert.True(Find("RatingPanel").activeSelf);
-        Do("click RatingPanel.OnCloseClick", "click InGameUI.Restart", "wait 0.5");
+        Do("click Close", "click Restart", "wait 0.5");
         Win();
         Assert.False(Find("RatingPanel").activeSelf);
         Assert.Equal(1, GameRatingPanel.Instance.GetRatingPanelShowCount());
@@ -71,10 +71,10 @@ public class EndTests : GameTest
         Win();
         Transform content = UI.GameComplete.transform.GetChild(0);
         Assert.Equal("100 X ?", content.Find("Watch").GetChild(1).GetComponent<Text>().text.Trim());
-        Do("click InGameUI.HandleCoinVideoAds", "wait 0.2");
+        Do("click Watch", "wait 0.2");
         Assert.Equal("2", content.Find("CoinBG").GetChild(2).GetComponent<Text>().text);
         Assert.True(content.Find("Collect").gameObject.activeSelf);
-        Do("click InGameUI.CollectCoin", "wait 0.1");
+        Do("click Collect", "wait 0.1");
         Assert.Equal(1300, Param.totalCoin);
     }
 
@@ -82,7 +82,8 @@ public class EndTests : GameTest
     public void Next_PastTheLastLevelReturnsToTheMenu()
     {
         Play(5);
-        Do("click InGameUI.Next", "wait 0.1");
+        Win();
+        Do("click HandleButton", "wait 0.1");
         Assert.Equal("Menu", Scene);
         Assert.Equal(1, PlayerPrefs.GetInt(GameDataManager.LodeMode));
     }
@@ -99,7 +100,7 @@ public class EndTests : GameTest
         Assert.True(UI.LevelRecover.activeSelf);
         Assert.InRange(UI.imageDown.fillAmount, 0.7f, 0.95f);
         Level.playerControl.timefirfire = 1;
-        Do("click InGameUI.HandleRecoverVideoAds", "wait 0.2");
+        Do("click Revive", "wait 0.2");
         Assert.False(Game.levelFail);
         Assert.True(Game.GameStarted);
         Assert.False(UI.LevelRecover.activeSelf);
@@ -118,7 +119,7 @@ public class EndTests : GameTest
         Play();
         Do("tap");
         RunOutOfEnergy();
-        Do("click InGameUI.HandleRecoverVideoAds", "wait 0.5");
+        Do("click Revive", "wait 0.5");
         Assert.True(Game.levelFail);
         Do("wait 5");
         Assert.True(UI.LevelFail.activeSelf);
@@ -126,7 +127,7 @@ public class EndTests : GameTest
         Assert.True(content.Find("BuyTank").gameObject.activeSelf);
         Assert.False(content.Find("Watch").gameObject.activeSelf);
         Assert.Contains("GameAnalytics progression event Fail Level1", Log);
-        Do("click InGameUI.Home", "wait 0.1");
+        Do("click Home", "wait 0.1");
         Assert.Equal("Menu", Scene);
     }
 
@@ -139,7 +140,7 @@ public class EndTests : GameTest
         Assert.True(Game.levelFail);
         Do("wait 6");
         GameManager failed = Game;
-        Do("click InGameUI.CollectCoin", "wait 0.1");
+        Do("click HandleButton", "wait 0.1");
         Assert.True(failed == null);
         Assert.Equal("Level1", Scene);
         Assert.False(Game.levelFail);
@@ -150,12 +151,12 @@ public class EndTests : GameTest
     {
         StoreStandIn.PayForTest();
         Play();
-        Do("click InGameUI.ShowTankStore", "click TankStore.DeleteAD", "wait 0.2", "click InGameUI.ExitTankStore", "tap");
+        Do("click TankStore", "click ADS/Buy", "wait 0.2", "click Close", "tap");
         Assert.True(GameIAPManager.Instance.IsNoAdsValid());
         Assert.False(UI.ads[0].gameObject.activeSelf);
         RunOutOfEnergy();
         Assert.Equal("Continue", UI.LevelRecover.transform.GetChild(0).GetChild(1).GetChild(1).GetComponent<Text>().text);
-        Do("click InGameUI.HandleRecoverVideoAds");
+        Do("click Revive");
         Assert.False(Game.levelFail);
         Assert.DoesNotContain("RewardBasedVideoAd shown", Log);
     }

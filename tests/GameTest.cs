@@ -87,15 +87,23 @@ public abstract class GameTest : IDisposable
     protected static void Play(int level = 1)
     {
         Start(level);
-        Do("click MenuScript.Play", "wait 0.5");
+        Do("click Play", "wait 0.5");
     }
 
     protected static void Do(params string[] commands)
     {
         foreach (string command in commands)
         {
-            Assert.True(Program.Command(command, TextWriter.Null));
+            Assert.Equal("> ok", Answer(command));
         }
+    }
+
+    /// <summary>What the example answers to a typed command; the game goes on.</summary>
+    protected static string Answer(string command)
+    {
+        StringWriter answer = new StringWriter();
+        Assert.True(Program.Command(command, answer));
+        return answer.ToString().TrimEnd();
     }
 
     protected static GameObject Find(string name)

@@ -38,7 +38,7 @@ public class LevelTests : GameTest
         Do("wait 3.5");
         Assert.Equal(1, Game.CurrentStep);
         Assert.Equal(9, Game.CurrentObstaclestoDestroy);
-        Do("click InGameUI.OnBulletButtonDown", "wait 0.8");
+        Do("click BulletButton", "wait 0.8");
         Assert.Equal(4, Game.CurrentObstaclestoDestroy);
         Assert.Equal(4, Level.Towers[1].transform.childCount);
         Assert.Equal(0, charge.fillAmount);

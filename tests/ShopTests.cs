@@ -24,8 +24,7 @@ public class ShopTests : GameTest
     {
         PlayerPrefs.SetInt(GameDataManager.TotalCoin, 1000);
         Play();
-        Do("click UpgradeSystem.UpgradePower", "click UpgradeSystem.ShowContent Speed", "click UpgradeSystem.UpgradeSpeed",
-            "click UpgradeSystem.ShowContent Energy", "click UpgradeSystem.UpgradeEnergy");
+        Do("click Upgrade", "click Speed", "click Upgrade", "click Energy", "click Upgrade");
         Assert.Equal(700, Param.totalCoin);
         Assert.Equal(11, Game.bulletATK);
         Assert.Equal(4.06f, Level.playerControl.fireRate);
@@ -52,7 +51,7 @@ public class ShopTests : GameTest
         Assert.Matches(@"^\d\.\d\dK$", Upgrades.speedContent.needCoin.text);
         Assert.Matches(@"^\d\d\.\dK$", Upgrades.energyContent.needCoin.text);
         Assert.Equal(new[] { false, true, false }, new[] { Upgrades.powerBtn, Upgrades.speedBtn, Upgrades.energyBtn }.Select(b => b.transform.GetChild(1).GetChild(0).gameObject.activeSelf));
-        Do("click UpgradeSystem.UpgradePower", "click UpgradeSystem.UpgradeEnergy");
+        Do("click Upgrade", "click Energy", "click Upgrade");
         Assert.Equal(new[] { 100, 9, 31 }, Param.currentGrade);
         Assert.Equal(2000, Param.totalCoin);
     }
@@ -61,15 +60,15 @@ public class ShopTests : GameTest
     public void CoinBuff_AVideoBuysTwoHoursKeptAcrossARestartThatDoubleTheLevelCoins()
     {
         Play();
-        Do("click InGameUI.CoinBuffVideo", "click InGameUI.HandleBuffVideoAds", "wait 0.2");
+        Do("click Watch", "click BuffConfirm/Watch", "wait 0.2");
         Assert.True(UI.buffConfirmUI.transform.Find("Collect").gameObject.activeSelf);
-        Do("click InGameUI.StartCoinBuff", "wait 1.5");
+        Do("click Collect", "wait 1.5");
         Assert.Equal("01:59:59", UI.coinBuffUI.transform.GetChild(1).GetComponentInChildren<Text>().text);
         Assert.Equal(100, Level.levelCoin);
 
         Restart();
         Assert.InRange(Param.coinBuffTime, 7190, 7199);
-        Do("click MenuScript.Play", "wait 0.5");
+        Do("click Play", "wait 0.5");
         Assert.Equal(200, Level.levelCoin);
     }
 
@@ -78,8 +77,9 @@ public class ShopTests : GameTest
     {
         RewardBasedVideoAd.closeEarly = true;
         Play();
-        Do("click InGameUI.CoinBuffVideo", "click InGameUI.HandleBuffVideoAds", "wait 0.2");
+        Do("click Watch", "click BuffConfirm/Watch", "wait 0.2");
         Assert.False(UI.buffConfirmUI.transform.Find("Collect").gameObject.activeSelf);
+        Assert.StartsWith("> no visible button", Answer("click Collect"));
         Assert.False(Param.coinBuffTime > 0);
     }
 
@@ -87,7 +87,9 @@ public class ShopTests : GameTest
     public void TankStore_PurchasesTheStoreDeclinesGrantNothing()
     {
         Play();
-        Do("click InGameUI.ShowTankStore", "click TankStore.BuyTank", "wait 0.1", "click TankStore.DeleteAD", "wait 0.1", "click TankStore.Restore", "wait 0.1");
+        Do("click TankStore", "click Tank1/Buy", "wait 0.1", "click ADS/Buy", "wait 0.1", "click Restore", "wait 0.1");
+        Assert.Equal("> no visible button 1", Answer("click 1"));
+        Assert.Equal("> 2 visible buttons named Buy: click Parent/Name", Answer("click Buy"));
         Assert.False(GameIAPManager.Instance.IsTankValid(1));
         Assert.False(GameIAPManager.Instance.IsNoAdsValid());
         Assert.Equal(0, Param.tankIndex);
@@ -101,18 +103,18 @@ public class ShopTests : GameTest
     {
         StoreStandIn.PayForTest();
         Play();
-        Do("click InGameUI.ShowTankStore", "click TankStore.BuyTank", "wait 0.1");
+        Do("click TankStore", "click Tank1/Buy", "wait 0.1");
         Assert.True(GameIAPManager.Instance.IsTankValid(1));
         Assert.Equal(1, PlayerPrefs.GetInt(GameDataManager.TankIndex));
         Assert.True(Store.tank1.GetChild(4).gameObject.activeSelf);
-        Do("click TankStore.ChooseTankIndex 0");
+        Do("click 0");
         Assert.Equal(0, Param.tankIndex);
         Assert.True(Level.playerControl.tanks[0].activeSelf);
         Assert.False(Level.playerControl.tanks[1].activeSelf);
         Assert.True(Store.tank1.GetChild(3).gameObject.activeSelf);
 
         PlayerPrefs.DeleteAll();
-        Do("click TankStore.Restore", "wait 0.1");
+        Do("click Restore", "wait 0.1");
         Assert.True(GameIAPManager.Instance.IsTankValid(1));
     }
 }

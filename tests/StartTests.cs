@@ -28,7 +28,7 @@ public class StartTests : GameTest
 
         Restart();
         Assert.Equal(20, Param.currentGrade[0]);
-        Do("click MenuScript.Play", "wait 0.1");
+        Do("click Play", "wait 0.1");
         Assert.Equal("Level3", Scene);
     }
 
@@ -76,19 +76,32 @@ public class StartTests : GameTest
         Do("hover Star4");
         Assert.Equal(new[] { true, true, true, true, false }, stars.Stars.Select(s => s.activeSelf));
         Assert.True(stars.OKBtn.interactable);
-        Do("click RatingPanel.OnOKClick");
+        Do("click OK");
         Assert.False(Find("RatingPanel").activeSelf);
         Assert.DoesNotContain("OpenURL", Log);
 
         GameRatingPanel.Instance.ShowPanel();
         Assert.False(stars.OKBtn.interactable);
+        Assert.Equal("> button OK is not interactable", Answer("click OK"));
+        Assert.True(Find("RatingPanel").activeSelf);
         Assert.All(stars.Stars, s => Assert.False(s.activeSelf));
-        Do("hover Star5", "click RatingPanel.OnOKClick");
+        Do("hover Star5", "click OK");
         Assert.Contains("Application.OpenURL market://details?id=" + Application.identifier, Log);
 
         GameRatingPanel.Instance.ShowPanel();
-        Do("click RatingPanel.OnCloseClick");
+        Do("click Close");
         Assert.False(Find("RatingPanel").activeSelf);
+    }
+
+    [Fact]
+    public void Example_AnswersAMistypedCommandAndTheGameGoesOn()
+    {
+        Start();
+        Assert.Equal("> unknown key: g (keys: G)", Answer("key g"));
+        Assert.Equal("> not a number of seconds: abc", Answer("wait abc"));
+        Assert.Equal("> unknown command: jump", Answer("jump"));
+        Do("click Play", "wait 0.1");
+        Assert.Equal("Level1", Scene);
     }
 
     [Fact]
@@ -99,7 +112,9 @@ public class StartTests : GameTest
         SoundManager first = SoundManager._soundManager;
         first.play("coins");
         Assert.Contains("Sound coins", Log);
-        Do("click MenuScript.Play", "wait 0.5", "click InGameUI.Home", "wait 0.5");
+        Do("click Play", "wait 0.5", "tap");
+        RunOutOfEnergy();
+        Do("wait 6", "click Home", "wait 0.5");
         Assert.Same(first, SoundManager._soundManager);
         Assert.Single(Engine.Objects, go => go.name == "SoundManager");
     }
@@ -114,7 +129,7 @@ public class StartTests : GameTest
         Play();
         Do("key G", "key G");
         Restart();
-        Do("click MenuScript.Play", "wait 0.5", "key G");
+        Do("click Play", "wait 0.5", "key G");
         for (int n = 0; n < 3; n++)
         {
             Assert.True(File.Exists(Application.productName + "_ScreenShot-1080X1920-" + n + ".png"));

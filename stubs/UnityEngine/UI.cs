@@ -1,6 +1,31 @@
 // Stand-in for Unity's UI, event system, scene manager and audio namespaces, written from what the
 // game's scripts call: the components hold their state, and the host drives pointer and selection.
 using UnityEngine;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    /// <summary>The calls a scene file wires to an event, such as a button's onClick.</summary>
+    public class UnityEvent
+    {
+        UnityAction calls;
+
+        public void AddListener(UnityAction call)
+        {
+            calls += call;
+        }
+
+        public void Invoke()
+        {
+            if (calls != null)
+            {
+                calls();
+            }
+        }
+    }
+}
 
 namespace UnityEngine.UI
 {
@@ -25,6 +50,7 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public Graphic targetGraphic;
+        public UnityEvent onClick = new UnityEvent();
     }
 }
 
