@@ -52,9 +52,12 @@ public class BigBulletScript : MonoBehaviour
             FindObjectOfType<LevelScript>().showNum -= num;
             GameManager._gameManager.CurrentObstaclestoDestroy -= num;
             PlayerPrefs.SetInt("Shots", PlayerPrefs.GetInt("Shots") + num);
-            // The struck obstacle is detached from its stack so later child counts no longer
-            // include it.
-            incoming.transform.parent = null;
+            // The struck obstacle is detached from its stack only when it is among the removed
+            // blocks; otherwise it stays in the stack and drops with it.
+            if (incoming.GetComponent<ObstacleDestroy>())
+            {
+                incoming.transform.parent = null;
+            }
             // Unlike the small bullet, the big shot is not destroyed here; turning off its
             // collider ends further hits until its timed destroy.
             GetComponent<Collider>().enabled = false;

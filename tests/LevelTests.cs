@@ -43,6 +43,16 @@ public class LevelTests : GameTest
         Assert.Equal(4, Level.Towers[1].transform.childCount);
         Assert.Equal(0, charge.fillAmount);
         Assert.False(UI.bulletEffect[0].activeSelf);
+
+        // A big shot at a block above the lowest ones, then at the stack's last block, leaves the
+        // struck block in the stack, so a normal shot still clears it.
+        GameObject top = Find("Obstacle8");
+        Shoot("BigBullet", "Obstacle8");
+        Assert.Equal(1, Game.CurrentObstaclestoDestroy);
+        Shoot("BigBullet", "Obstacle8");
+        Assert.Same(Level.Towers[1].transform, top.transform.parent);
+        Shoot("Bullet", "Obstacle8");
+        Assert.Equal(0, Game.CurrentObstaclestoDestroy);
     }
 
     [Theory]

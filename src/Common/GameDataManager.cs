@@ -40,10 +40,11 @@ namespace Common
 
         void Awake()
         {
-            // A duplicate is destroyed, yet the code below still runs and reloads the tables.
+            // A duplicate is destroyed and stops here, so the tables and debug flags apply once.
             if (instance)
             {
                 DestroyImmediate(gameObject);
+                return;
             }
             else
             {

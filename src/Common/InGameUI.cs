@@ -226,8 +226,8 @@ public class InGameUI : MonoBehaviour
 
     public void HandleRecoverVideoAds()
     {  
-        // The countdown is paused while the ad plays. RecoverFail resumes it, and Recover leaves
-        // it off.
+        // The countdown is paused while the ad plays. RecoverFail resumes it, also when no video
+        // is ready, and Recover leaves it off.
         recoverDown = false;
         if (GameIAPManager.Instance.IsNoAdsValid())
         {
@@ -239,6 +239,10 @@ public class InGameUI : MonoBehaviour
             {
                 CommonCode.AdsManager.instance.rewardedVideo(AdsID.AdmobRewardVideoID, Recover, RecoverFail);
             }   
+            else
+            {
+                RecoverFail();
+            }
         }
     }
 
