@@ -5,7 +5,7 @@ public class ApplyMaterial : MonoBehaviour
     public Material[] Mats;
     public bool Isrot;
     public Vector3 r;
-    bool f;
+    bool flip;
     public bool applymesh;
     public bool scale;
     // Start is called before the first frame update
@@ -18,16 +18,16 @@ public class ApplyMaterial : MonoBehaviour
         {
             // The flag flips each pass, so children alternate between Mats[1] and Mats[0],
             // starting with Mats[1]; Mats needs at least two entries.
-            f = !f;
-            int re = 0;
-            if (f)
+            flip = !flip;
+            int matIndex = 0;
+            if (flip)
             {
-                re = 1;
+                matIndex = 1;
             }
             
             
 
-            transform.GetChild(i).GetComponent<MeshRenderer>().material = Mats[re];
+            transform.GetChild(i).GetComponent<MeshRenderer>().material = Mats[matIndex];
             // r doubles every pass, so the rotation grows geometrically: with r = (5,0,0), the
             // first three children get 10, 20 and 40 degrees.
             r += r;
@@ -37,12 +37,12 @@ public class ApplyMaterial : MonoBehaviour
             }
             // Both random factors are drawn every pass even when scaling is off, and only X and Z
             // are scaled.
-            float t = Random.Range(0.5f, 1.3f);
-            float g = Random.Range(0.5f, 1.3f);
+            float scaleX = Random.Range(0.5f, 1.3f);
+            float scaleZ = Random.Range(0.5f, 1.3f);
             if (scale)
             {
                 Vector3 localScale = transform.GetChild(i).transform.localScale;
-                transform.GetChild(i).transform.localScale = new Vector3(localScale.x * t, localScale.y, localScale.z * g);
+                transform.GetChild(i).transform.localScale = new Vector3(localScale.x * scaleX, localScale.y, localScale.z * scaleZ);
             }
         }
     }

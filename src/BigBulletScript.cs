@@ -38,7 +38,7 @@ public class BigBulletScript : MonoBehaviour
             }
             // Blocks to remove is the parent's child count minus one, capped at 5: a parent with 8
             // children gives 5, with 3 children gives 2.
-            int num = incoming.transform.parent.childCount - 1 > 5 ? 5 : incoming.transform.parent.childCount - 1;
+            int count = incoming.transform.parent.childCount - 1 > 5 ? 5 : incoming.transform.parent.childCount - 1;
 
             if (SoundManager._soundManager)
             {
@@ -46,12 +46,12 @@ public class BigBulletScript : MonoBehaviour
             }
             // The stack drops by the number of removed blocks, matching one unit of height per
             // block.
-            LeanTween.moveLocalY(incoming.transform.parent.gameObject, incoming.transform.parent.transform.position.y - num, 0.04f).setEaseInSine();
-            DestroyObstacle(incoming.transform.parent, num);
-            GameManager._gameManager.ObstaclesDestroyed += num;
-            FindObjectOfType<LevelScript>().showNum -= num;
-            GameManager._gameManager.CurrentObstaclestoDestroy -= num;
-            PlayerPrefs.SetInt("Shots", PlayerPrefs.GetInt("Shots") + num);
+            LeanTween.moveLocalY(incoming.transform.parent.gameObject, incoming.transform.parent.transform.position.y - count, 0.04f).setEaseInSine();
+            DestroyObstacle(incoming.transform.parent, count);
+            GameManager._gameManager.ObstaclesDestroyed += count;
+            FindObjectOfType<LevelScript>().showNum -= count;
+            GameManager._gameManager.CurrentObstaclestoDestroy -= count;
+            PlayerPrefs.SetInt("Shots", PlayerPrefs.GetInt("Shots") + count);
             // The struck obstacle is detached from its stack only when it is among the removed
             // blocks; otherwise it stays in the stack and drops with it.
             if (incoming.GetComponent<ObstacleDestroy>())
@@ -80,8 +80,8 @@ public class BigBulletScript : MonoBehaviour
                 SoundManager._soundManager.play("hit chest");
             }
             // Spawns the chest hit effect; the chest loses one health and counts as one obstacle.
-            GameObject gameObject = Resources.Load<GameObject>("Treasure1");
-            Instantiate(gameObject, incoming.transform.position, incoming.transform.rotation);
+            GameObject hitEffect = Resources.Load<GameObject>("Treasure1");
+            Instantiate(hitEffect, incoming.transform.position, incoming.transform.rotation);
             incoming.GetComponent<Treasure>().TreasureHealth--;
             GameManager._gameManager.CurrentObstaclestoDestroy--;
             FindObjectOfType<LevelScript>().showNum--;
@@ -109,38 +109,38 @@ public class BigBulletScript : MonoBehaviour
             LevelScript levelScript;
             levelScript = FindObjectOfType<LevelScript>();
             Camera.main.transform.parent.GetComponent<Animator>().Play("CameraShake");
-            int num3 = 0;
-            float num4 = 0;
+            int removed = 0;
+            float damage = 0;
             // The final flag is true when this shot's attack is enough to finish the remaining
             // count on the target.
             if (ATK >= levelScript.showNum)
             {
-                num3 = levelScript.currentChunk.AttackChunk(ATK, ref num4, 1, true);
+                removed = levelScript.currentChunk.AttackChunk(ATK, ref damage, 1, true);
             }
             else
             {
-                num3 = levelScript.currentChunk.AttackChunk(ATK, ref num4, 1, false);
+                removed = levelScript.currentChunk.AttackChunk(ATK, ref damage, 1, false);
             }
-            if (num3 > 0)
+            if (removed > 0)
             {
                 if (SoundManager._soundManager)
                 {
                     SoundManager._soundManager.play("Catapult explosion");
                 }
                 levelScript.currentChunk.HitMove();
-                GameManager._gameManager.ObstaclesDestroyed += num3;
-                // AttackChunk reports removed pieces in its return value and damage through num4;
-                // the shown count is cut by the truncated damage and clamped at zero.
-                levelScript.showNum -= (int)num4;
+                GameManager._gameManager.ObstaclesDestroyed += removed;
+                // AttackChunk reports removed pieces in its return value and the damage through its
+                // ref argument; the shown count is cut by the truncated damage and clamped at zero.
+                levelScript.showNum -= (int)damage;
                 if (levelScript.showNum < 0)
                 {
                     levelScript.showNum = 0;
                 }
                 FindObjectOfType<InGameUI>().ShowBloodBar(levelScript.showNum, levelScript.totalNum);
-                GameManager._gameManager.CurrentObstaclestoDestroy -= num3;
+                GameManager._gameManager.CurrentObstaclestoDestroy -= removed;
 
 
-                PlayerPrefs.SetInt("Shots", PlayerPrefs.GetInt("Shots") + num3);
+                PlayerPrefs.SetInt("Shots", PlayerPrefs.GetInt("Shots") + removed);
 
             }
 
@@ -149,24 +149,24 @@ public class BigBulletScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks up to num children whose world Y is at or below num for destruction, in child order.
+    /// Marks up to count children whose world Y is at or below count for destruction, in child order.
     /// </summary>
-    void DestroyObstacle(Transform parent, int num)
+    void DestroyObstacle(Transform parent, int count)
     {
-        GameObject[] array = new GameObject[num];
-        int num2 = 0;
+        GameObject[] obstacles = new GameObject[count];
+        int marked = 0;
         for (int i = 0; i < parent.childCount; i++)
         {
             // The world height is compared with the block count, so this assumes stacks standing
             // near Y = 0 with unit-high blocks.
-            if (parent.GetChild(i).position.y <= num && num2 < num)
+            if (parent.GetChild(i).position.y <= count && marked < count)
             {
-                array[num2++] = parent.GetChild(i).gameObject;
+                obstacles[marked++] = parent.GetChild(i).gameObject;
             }
         }
-        for (int i = 0; i < num2; i++)
+        for (int i = 0; i < marked; i++)
         {
-            array[i].AddComponent<ObstacleDestroy>();
+            obstacles[i].AddComponent<ObstacleDestroy>();
         }
     }
 }

@@ -52,8 +52,8 @@ public class BulletScript : MonoBehaviour
             {
                 SoundManager._soundManager.play("hit chest");
             }
-            GameObject gameObject = Resources.Load<GameObject>("Treasure1");
-            Instantiate(gameObject, incoming.transform.position, incoming.transform.rotation);
+            GameObject hitEffect = Resources.Load<GameObject>("Treasure1");
+            Instantiate(hitEffect, incoming.transform.position, incoming.transform.rotation);
             incoming.GetComponent<Treasure>().TreasureHealth--;
             GameManager._gameManager.CurrentObstaclestoDestroy--;
             FindObjectOfType<LevelScript>().showNum--;
@@ -64,32 +64,32 @@ public class BulletScript : MonoBehaviour
         {
             Camera.main.transform.parent.GetComponent<Animator>().Play("CameraShake");
             LevelScript levelScript = FindObjectOfType<LevelScript>();
-            int num3 = 0; float num4 = 0;
+            int removed = 0; float damage = 0;
             // The final flag is true when this shot's attack covers everything left on the target.
             if (ATK >= levelScript.showNum)
             {
-                num3 = levelScript.currentChunk.AttackChunk(ATK, ref num4, 0, true);
+                removed = levelScript.currentChunk.AttackChunk(ATK, ref damage, 0, true);
             }
             else
             {
-                num3 = levelScript.currentChunk.AttackChunk(ATK, ref num4, 0, false);
+                removed = levelScript.currentChunk.AttackChunk(ATK, ref damage, 0, false);
             }
-            if (num3 > 0)
+            if (removed > 0)
             {
                 if (SoundManager._soundManager)
                 {
                     SoundManager._soundManager.play("explosion");
                 }
                 levelScript.currentChunk.HitMove();
-                GameManager._gameManager.ObstaclesDestroyed += num3;
-                levelScript.showNum -= (int)num4;
+                GameManager._gameManager.ObstaclesDestroyed += removed;
+                levelScript.showNum -= (int)damage;
                 if (levelScript.showNum < 0)
                 {
                     levelScript.showNum = 0;
                 }
                 FindObjectOfType<InGameUI>().ShowBloodBar(levelScript.showNum, levelScript.totalNum);
-                GameManager._gameManager.CurrentObstaclestoDestroy -= num3;
-                PlayerPrefs.SetInt("Shots", PlayerPrefs.GetInt("Shots") + num3);
+                GameManager._gameManager.CurrentObstaclestoDestroy -= removed;
+                PlayerPrefs.SetInt("Shots", PlayerPrefs.GetInt("Shots") + removed);
             }
             Destroy(gameObject);
         }

@@ -37,16 +37,16 @@ public class GameManager : MonoBehaviour
         _gameManager = this;
         // A player already in the scene is looked up first and disabled after the new one exists,
         // so only the spawned one stays active.
-        PlayerController final = FindObjectOfType<PlayerController>();
+        PlayerController scenePlayer = FindObjectOfType<PlayerController>();
         LevelComplete = false;
 
         GameObject loadPlayer = Resources.Load<GameObject>(path);
         GameObject playerBody = Instantiate(loadPlayer);
         PlayerController playerControl = playerBody.GetComponent<PlayerController>();
         FindObjectOfType<LevelScript>().playerControl = playerControl;
-        if (final != null)
+        if (scenePlayer != null)
         {
-            final.gameObject.SetActive(false);
+            scenePlayer.gameObject.SetActive(false);
         }
         // Saves the camera rig's start position before moving it to the player's StartPos.
         playerControl.oriPos = Camera.main.transform.parent.localPosition;
@@ -64,10 +64,10 @@ public class GameManager : MonoBehaviour
         // The fire rate grade chooses the gravity. Its row is offset by three in the attack-effect
         // table, which gives a row in the boom force table, and that row's tenth column is used as
         // vertical gravity.
-        int boomIndex = Common.LevelParam.instance.currentGrade[1];
-        int magnetIndex = int.Parse(Common.GameDataManager.instance.LevelToBoomForce.DataArray[boomIndex + 3][1]);
-        float magnetN = float.Parse(Common.GameDataManager.instance.BoomForceData.DataArray[magnetIndex][9]);
-        Physics.gravity = new Vector3(0, magnetN, 0);
+        int fireRateGrade = Common.LevelParam.instance.currentGrade[1];
+        int boomForceRow = int.Parse(Common.GameDataManager.instance.LevelToBoomForce.DataArray[fireRateGrade + 3][1]);
+        float gravity = float.Parse(Common.GameDataManager.instance.BoomForceData.DataArray[boomForceRow][9]);
+        Physics.gravity = new Vector3(0, gravity, 0);
     }
 
     void KillWater()

@@ -34,7 +34,7 @@ public class SoundManager : MonoBehaviour
 
     public void play (string name) {
         // Name must match exactly; an unknown name leaves s null and throws.
-        Sound s = Array.Find(sounds, Sound =>Sound.name == name);
+        Sound s = Array.Find(sounds, sound =>sound.name == name);
         s.source.Play();
     }
     void Start()

@@ -199,13 +199,13 @@ public class VoxelChunksBody : MonoBehaviour
         if (collection == null)
         {
             collection = new Dictionary<int, HashSet<Vector3Int>>();
-            foreach (Vector3Int xxx in ChunksPositionContainer)
+            foreach (Vector3Int position in ChunksPositionContainer)
             {
-                if (collection.ContainsKey(xxx.y) == false)
+                if (collection.ContainsKey(position.y) == false)
                 {
-                    collection.Add(xxx.y, new HashSet<Vector3Int>());
+                    collection.Add(position.y, new HashSet<Vector3Int>());
                 }
-                collection[xxx.y].Add(xxx);
+                collection[position.y].Add(position);
             }
         }
 
@@ -297,27 +297,27 @@ public class VoxelChunksBody : MonoBehaviour
     Vector3 GetBoomForce()
     {
         Vector3 rtnValue = Vector3.zero;
-        int currentLevel = Common.LevelParam.instance.currentGrade[1];
-        int gameLevel = int.Parse(Common.GameDataManager.instance.LevelToBoomForce.DataArray[currentLevel + 3][1]);
+        int fireRateGrade = Common.LevelParam.instance.currentGrade[1];
+        int boomForceRow = int.Parse(Common.GameDataManager.instance.LevelToBoomForce.DataArray[fireRateGrade + 3][1]);
 
         // The combo count is capped at the level's row limit.
-        int fireNum = FireBulletCount <= gameLevel ? FireBulletCount : gameLevel;
+        int fireNum = FireBulletCount <= boomForceRow ? FireBulletCount : boomForceRow;
 
-        string[] strArray = Common.GameDataManager.instance.BoomForceData.DataArray[fireNum];
+        string[] boomForce = Common.GameDataManager.instance.BoomForceData.DataArray[fireNum];
 
         // The integer Random.Range excludes its upper bound.
-        rtnValue += Vector3.up * Random.Range(int.Parse(strArray[1]), int.Parse(strArray[2]));
-        rtnValue += Vector3.right * Random.Range(int.Parse(strArray[3]), int.Parse(strArray[4]));
-        rtnValue += Vector3.forward * Random.Range(int.Parse(strArray[5]), int.Parse(strArray[6]));
+        rtnValue += Vector3.up * Random.Range(int.Parse(boomForce[1]), int.Parse(boomForce[2]));
+        rtnValue += Vector3.right * Random.Range(int.Parse(boomForce[3]), int.Parse(boomForce[4]));
+        rtnValue += Vector3.forward * Random.Range(int.Parse(boomForce[5]), int.Parse(boomForce[6]));
         return rtnValue;
     }
 
     float GetDrag()
     {
-        int currentLevel = Common.LevelParam.instance.currentGrade[1];
-        int gameLevel = int.Parse(Common.GameDataManager.instance.LevelToBoomForce.DataArray[currentLevel + 3][1]);
-        string[] strArray = Common.GameDataManager.instance.BoomForceData.DataArray[gameLevel];
-        return Random.Range(float.Parse(strArray[7]), float.Parse(strArray[8]));
+        int fireRateGrade = Common.LevelParam.instance.currentGrade[1];
+        int boomForceRow = int.Parse(Common.GameDataManager.instance.LevelToBoomForce.DataArray[fireRateGrade + 3][1]);
+        string[] boomForce = Common.GameDataManager.instance.BoomForceData.DataArray[boomForceRow];
+        return Random.Range(float.Parse(boomForce[7]), float.Parse(boomForce[8]));
     }
 
     Dictionary<int, HashSet<Vector3Int>> collection;

@@ -105,9 +105,9 @@ namespace Common
 
             // Seconds since the last quit; with no saved quit time the start value is 0, so the
             // whole current time is taken off the boost.
-            float secoundsNow = (timeNow - lastGameTime);
+            float secondsAway = timeNow - lastGameTime;
             // Time spent away runs down the coin boost and it can go negative.
-            LevelParam.instance.coinBuffTime -= secoundsNow;
+            LevelParam.instance.coinBuffTime -= secondsAway;
             LevelParam.instance.tankIndex = PlayerPrefs.GetInt(TankIndex, 0);
 
             if (buyTank)
@@ -135,22 +135,22 @@ namespace Common
             {
                 PlayerPrefs.SetInt("DidFixIt", 1);
 
-                int num = PlayerPrefs.GetInt(BulletATK, 0);
-                if (num > 0)
+                int grade = PlayerPrefs.GetInt(BulletATK, 0);
+                if (grade > 0)
                 {
-                    PlayerPrefs.SetInt(BulletATK, num * 10);
+                    PlayerPrefs.SetInt(BulletATK, grade * 10);
                 }
 
-                num = PlayerPrefs.GetInt(FireRate, 0);
-                if (num > 0)
+                grade = PlayerPrefs.GetInt(FireRate, 0);
+                if (grade > 0)
                 {
-                    PlayerPrefs.SetInt(FireRate, num * 10);
+                    PlayerPrefs.SetInt(FireRate, grade * 10);
                 }
 
-                num = PlayerPrefs.GetInt(TimeFire, 0);
-                if (num > 0)
+                grade = PlayerPrefs.GetInt(TimeFire, 0);
+                if (grade > 0)
                 {
-                    PlayerPrefs.SetInt(TimeFire, num * 10);
+                    PlayerPrefs.SetInt(TimeFire, grade * 10);
                 }
             }
         }
