@@ -66,7 +66,7 @@ public class GameManager : MonoBehaviour
         // vertical gravity.
         int fireRateGrade = Common.LevelParam.instance.currentGrade[1];
         int boomForceRow = int.Parse(Common.GameDataManager.instance.LevelToBoomForce.DataArray[fireRateGrade + 3][1]);
-        float gravity = float.Parse(Common.GameDataManager.instance.BoomForceData.DataArray[boomForceRow][9]);
+        float gravity = float.Parse(Common.GameDataManager.instance.BoomForceData.DataArray[boomForceRow][ReadBoomForceTable.Gravity]);
         Physics.gravity = new Vector3(0, gravity, 0);
     }
 

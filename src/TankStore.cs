@@ -37,14 +37,14 @@ public class TankStore : MonoBehaviour
 
     public void DeleteAD()
     {
-        CommonCode.IAPManager.Instance.iap("com.fire.balls.shooter.noads", DeleteADSuccess, null);
+        CommonCode.IAPManager.Instance.iap(GameIAPManager.IDs.NoAds, DeleteADSuccess, null);
     }
 
     void DeleteADSuccess()
     {
         Debug.Log("AD Success");
         ShowButton(ADS, 1, 2);
-        GameIAPManager.Instance.SetIAPStatus("com.fire.balls.shooter.noads");
+        GameIAPManager.Instance.SetIAPStatus(GameIAPManager.IDs.NoAds);
 
         FindObjectOfType<InGameUI>().DeleteAllAD();
     }

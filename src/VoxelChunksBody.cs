@@ -306,9 +306,9 @@ public class VoxelChunksBody : MonoBehaviour
         string[] boomForce = Common.GameDataManager.instance.BoomForceData.DataArray[fireNum];
 
         // The integer Random.Range excludes its upper bound.
-        rtnValue += Vector3.up * Random.Range(int.Parse(boomForce[1]), int.Parse(boomForce[2]));
-        rtnValue += Vector3.right * Random.Range(int.Parse(boomForce[3]), int.Parse(boomForce[4]));
-        rtnValue += Vector3.forward * Random.Range(int.Parse(boomForce[5]), int.Parse(boomForce[6]));
+        rtnValue += Vector3.up * Random.Range(int.Parse(boomForce[ReadBoomForceTable.UpA]), int.Parse(boomForce[ReadBoomForceTable.UpB]));
+        rtnValue += Vector3.right * Random.Range(int.Parse(boomForce[ReadBoomForceTable.RightA]), int.Parse(boomForce[ReadBoomForceTable.RightB]));
+        rtnValue += Vector3.forward * Random.Range(int.Parse(boomForce[ReadBoomForceTable.ForwardA]), int.Parse(boomForce[ReadBoomForceTable.ForwardB]));
         return rtnValue;
     }
 
@@ -317,7 +317,7 @@ public class VoxelChunksBody : MonoBehaviour
         int fireRateGrade = Common.LevelParam.instance.currentGrade[1];
         int boomForceRow = int.Parse(Common.GameDataManager.instance.LevelToBoomForce.DataArray[fireRateGrade + 3][1]);
         string[] boomForce = Common.GameDataManager.instance.BoomForceData.DataArray[boomForceRow];
-        return Random.Range(float.Parse(boomForce[7]), float.Parse(boomForce[8]));
+        return Random.Range(float.Parse(boomForce[ReadBoomForceTable.DragA]), float.Parse(boomForce[ReadBoomForceTable.DragB]));
     }
 
     Dictionary<int, HashSet<Vector3Int>> collection;

@@ -121,7 +121,7 @@ namespace Common
             }
             if (deleteAD)
             {
-                GameIAPManager.Instance.SetIAPStatus("com.fire.balls.shooter.noads");
+                GameIAPManager.Instance.SetIAPStatus(GameIAPManager.IDs.NoAds);
             }
         }
 

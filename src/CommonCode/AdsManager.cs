@@ -120,7 +120,7 @@ namespace CommonCode
             interstitial.OnAdLoaded += new EventHandler<EventArgs>((sender, args) => { Debug.Log(TAG + "interstitial.OnAdLoaded"); ;});
             interstitial.OnAdFailedToLoad += new EventHandler<AdFailedToLoadEventArgs>((sender, args) =>
             {
-                Debug.Log("AdsManager interstitial.OnAdFailedToLoad");
+                Debug.Log(TAG + "interstitial.OnAdFailedToLoad");
                 StartCoroutine(loadInterstitialAdDelay(6, adid));
 
             });
@@ -179,7 +179,7 @@ namespace CommonCode
 
             RewardBasedVideoAd.Instance.OnAdFailedToLoad += new EventHandler<AdFailedToLoadEventArgs>((sender, args) =>
             {
-                Debug.Log("AdsManager RewardBasedVideoAd.Instance.OnAdFailedToLoad " + args.Message);
+                Debug.Log(TAG + "RewardBasedVideoAd.Instance.OnAdFailedToLoad " + args.Message);
                 StartCoroutine(loadRewardedVideoDelay(6, adid));
 
             });
