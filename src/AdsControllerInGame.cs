@@ -36,8 +36,7 @@ public abstract class AdsControllerInGame : MonoBehaviour
 
     public static long GetTimestamp()
     {
-        long ts = (long) (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMilliseconds;
-        return ts;
+        return (long) (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMilliseconds;
     }
 
     public abstract bool IsStaticAdValid();

@@ -106,8 +106,7 @@ public class BigBulletScript : MonoBehaviour
 
         if (incoming.name.Contains("Target"))
         {
-            LevelScript levelScript;
-            levelScript = FindObjectOfType<LevelScript>();
+            LevelScript levelScript = FindObjectOfType<LevelScript>();
             Camera.main.transform.parent.GetComponent<Animator>().Play("CameraShake");
             int removed = 0;
             float damage = 0;

@@ -20,7 +20,7 @@ public class DissolveChunk : MonoBehaviour
         if (startDissolve)
         {
             // _Amount rises by 1 per second with no upper limit once the dissolve starts.
-            counter += Time.deltaTime / 1;
+            counter += Time.deltaTime;
             mt.SetFloat("_Amount", counter);
         }
     }

@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
         GameObject loadTarget = Resources.Load<GameObject>(targetPath);
         targetObj = Instantiate(loadTarget);
         GameObject loadFloor = Resources.Load<GameObject>(floorPath);
-        GameObject levelFloor = Instantiate(loadFloor);
+        Instantiate(loadFloor);
 
     }
 

@@ -6,7 +6,6 @@ public static class TimeHelper
     {
         TimeSpan ts = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1));
         // Seconds since the Unix epoch in UTC, truncated; 2500 ms gives 2.
-        long currentTime = (long) ts.TotalMilliseconds / 1000;
-        return currentTime;
+        return (long) ts.TotalMilliseconds / 1000;
     }
 }

@@ -199,7 +199,7 @@ public class UpgradeSystem : MonoBehaviour
             GameManager._gameManager.bulletATK = (float)Common.GameDataManager.instance.upgradeData[Common.LevelParam.instance.currentGrade[0]][0];
             powerContent.levelText.text = (string)Common.GameDataManager.instance.upgradeData[Common.LevelParam.instance.currentGrade[0]][2];
 
-            Common.LevelParam.instance.totalCoin -= (int)powerContent.needCoinNum;
+            Common.LevelParam.instance.totalCoin -= powerContent.needCoinNum;
             PlayerPrefs.SetInt(Common.GameDataManager.TotalCoin, Common.LevelParam.instance.totalCoin);
             // The saved value is the grade index, not the stat itself.
             PlayerPrefs.SetInt(Common.GameDataManager.BulletATK, Common.LevelParam.instance.currentGrade[0]);
@@ -234,7 +234,7 @@ public class UpgradeSystem : MonoBehaviour
             level.playerControl.fireRate = (float)Common.GameDataManager.instance.upgradeData[Common.LevelParam.instance.currentGrade[1]][3];
             speedContent.levelText.text = (string)Common.GameDataManager.instance.upgradeData[Common.LevelParam.instance.currentGrade[1]][5];
 
-            Common.LevelParam.instance.totalCoin -= (int)speedContent.needCoinNum;
+            Common.LevelParam.instance.totalCoin -= speedContent.needCoinNum;
             PlayerPrefs.SetInt(Common.GameDataManager.TotalCoin, Common.LevelParam.instance.totalCoin);
             PlayerPrefs.SetInt(Common.GameDataManager.FireRate, Common.LevelParam.instance.currentGrade[1]);
 
@@ -270,7 +270,7 @@ public class UpgradeSystem : MonoBehaviour
             level.playerControl.timefirfire = level.playerControl.maxTime;
             energyContent.levelText.text = (string)Common.GameDataManager.instance.upgradeData[Common.LevelParam.instance.currentGrade[2]][8];
 
-            Common.LevelParam.instance.totalCoin -= (int)energyContent.needCoinNum;
+            Common.LevelParam.instance.totalCoin -= energyContent.needCoinNum;
             PlayerPrefs.SetInt(Common.GameDataManager.TotalCoin, Common.LevelParam.instance.totalCoin);
             PlayerPrefs.SetInt(Common.GameDataManager.TimeFire, Common.LevelParam.instance.currentGrade[2]);
 

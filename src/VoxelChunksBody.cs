@@ -260,7 +260,7 @@ public class VoxelChunksBody : MonoBehaviour
     Rigidbody MakeChunkPhysics(GameObject chunkObj)
     {
         Rigidbody rig = chunkObj.AddComponent<Rigidbody>();
-        BoxCollider box = chunkObj.AddComponent<BoxCollider>();
+        chunkObj.AddComponent<BoxCollider>();
         rig.mass = 250;
         rig.drag = 0.65f;
         return rig;
@@ -326,7 +326,6 @@ public class VoxelChunksBody : MonoBehaviour
 
     public static long getTimestamp()
     {
-        long unixtimestampMillis = (long)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMilliseconds;
-        return unixtimestampMillis;
+        return (long)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMilliseconds;
     }
 }

@@ -618,8 +618,7 @@ public class InGameUI : MonoBehaviour
     {
         // The current time is stored next to the remaining buff time so both values are saved as a
         // pair.
-        long t = TimeHelper.GetTimeNow();
-        PlayerPrefs.SetString(GameDataManager.QuitGameTime, t.ToString());
+        PlayerPrefs.SetString(GameDataManager.QuitGameTime, TimeHelper.GetTimeNow().ToString());
         PlayerPrefs.SetFloat(GameDataManager.CoinBuffTime, LevelParam.instance.coinBuffTime);
     }
 

@@ -95,8 +95,7 @@ namespace CommonCode
 
         private AdRequest getBannerAdRequest()
         {
-            AdRequest request = new AdRequest.Builder().Build();
-            return request;
+            return new AdRequest.Builder().Build();
         }
         #endregion
 
@@ -161,8 +160,7 @@ namespace CommonCode
 
         private AdRequest getInterstitialAdAdRequest()
         {
-            AdRequest request = new AdRequest.Builder().Build();
-            return request;
+            return new AdRequest.Builder().Build();
         }
 
         #endregion
@@ -225,8 +223,7 @@ namespace CommonCode
 
         private AdRequest getRewardedVideoAdRequest()
         {
-            AdRequest request = new AdRequest.Builder().Build();
-            return request;
+            return new AdRequest.Builder().Build();
         }
 
         #endregion
