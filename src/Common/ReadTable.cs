@@ -9,10 +9,10 @@ namespace Common
 
         public ReadTable(string path)
         {
-            TextAsset t = Resources.Load<TextAsset>(path);
+            TextAsset table = Resources.Load<TextAsset>(path);
 
             // Rows split on '\r' only; the '\n' of CRLF stays at the head of the next row.
-            string[] dataArrayRow = t.text.Split('\r');
+            string[] dataArrayRow = table.text.Split('\r');
 
             dataArray = new string[dataArrayRow.Length][];
             for (int i = 0; i < dataArrayRow.Length; i++)
