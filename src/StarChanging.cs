@@ -9,7 +9,7 @@ public class StarChanging : MonoBehaviour
     public int Grade;
     
     /// <summary>
-    /// 当页面关闭时恢复到初始状态
+    /// Puts the stars back to their initial state when the panel closes.
     /// </summary>
     void OnDisable () {
         foreach (var item in Stars) {
@@ -19,9 +19,9 @@ public class StarChanging : MonoBehaviour
     }
 
     /// <summary>
-    /// Change页面上的星级
+    /// Changes the stars shown on the panel.
     /// </summary>
-    /// <param name="grade">) 1-5</param>
+    /// <param name="grade">1 to 5</param>
     public void ChangeStar (int grade) {
         if (grade < 1 || grade > 5) {
             Debug.LogError("Grade Error:" + grade);
